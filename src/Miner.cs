@@ -114,11 +114,17 @@ public class Miner : Enemy
     }
     public override void OnLit()
     {
-        Debug.Log("implement miner death");
+        animator.SetTrigger("Dying");
         SoundController.soundController.PlaySound("Fire");
-        // The Miner is not killed or destroyed here; it only plays the sound and hands over the
-        // torch.
+        ParticleCreator.creator.MinerDeath(transform);
         player.TakeTorch(transform);
+    }
+    /// <summary>
+    /// Animation event at the end of the Dying clip, which OnLit and ChainLit trigger.
+    /// </summary>
+    public void DieAnimator()
+    {
+        Destroy(gameObject);
     }
     public void EndAttackAnimator()
     {
@@ -148,8 +154,9 @@ public class Miner : Enemy
 
     public override void ChainLit()
     {
+        animator.SetTrigger("Dying");
         SoundController.soundController.PlaySound("Fire");
-        Debug.Log("implement miner death");
+        ParticleCreator.creator.MinerDeath(transform);
     }
     private void OnDrawGizmosSelected()
     {

@@ -158,10 +158,10 @@ public class Player : MonoBehaviour
         //Enemy contact
         if(inDash)
         {
-            // Exact float equality: the hit check runs only on the steps where the timer equals
-            // three or eight fixed steps, e.g. 0.06 and 0.16 at a 0.02 step, and depends on
-            // repeated additions matching the product exactly.
-            if(timeSncDash == Time.deltaTime * 3 || timeSncDash == Time.deltaTime * 8)
+            // The hit check runs only on the steps where the timer equals three or eight fixed
+            // steps, e.g. 0.06 and 0.16 at a 0.02 step; repeated additions drift from the product,
+            // so the comparison is approximate.
+            if(Mathf.Approximately(timeSncDash, Time.deltaTime * 3) || Mathf.Approximately(timeSncDash, Time.deltaTime * 8))
             {
                 Collider2D[] enemiesHit = Physics2D.OverlapCircleAll(transform.position, dashExtraRange);
                 foreach(Collider2D enemy in enemiesHit)

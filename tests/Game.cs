@@ -30,13 +30,13 @@ static class Game
         Engine.Hold();
     }
 
-    /// <summary>A level with only the enemies that the test places.</summary>
+    /// <summary>A level with only the enemies that the test places, once the player can dash.</summary>
     public static Player Level()
     {
         Load(2);
         foreach (var enemy in Object.FindObjectsOfType<Enemy>())
             Object.Destroy(enemy.gameObject);
-        Run(1);
+        Run(31);
         return Object.FindObjectOfType<Player>();
     }
 
