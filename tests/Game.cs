@@ -30,13 +30,13 @@ static class Game
         Engine.Hold();
     }
 
-    /// <summary>A level with only the enemies that the test places, once the player can dash.</summary>
+    /// <summary>A level with only the enemies that the test places, once the player can dash and be hurt.</summary>
     public static Player Level()
     {
         Load(2);
         foreach (var enemy in Object.FindObjectsOfType<Enemy>())
             Object.Destroy(enemy.gameObject);
-        Run(31);
+        Run(60);
         return Object.FindObjectOfType<Player>();
     }
 
@@ -56,6 +56,12 @@ static class Game
 
     public static bool Playing(string sound) =>
         SoundController.soundController.sounds.Single(s => s.name == sound).source.isPlaying;
+
+    public static bool OnPixelGrid(Vector2 p) =>
+        Math.Abs(p.x * 16 - Math.Round(p.x * 16)) < 0.01 && Math.Abs(p.y * 16 - Math.Round(p.y * 16)) < 0.01;
+
+    public static bool Effect(string name, Component target) =>
+        Object.FindObjectsOfType<ParticleController>().Any(p => p.gameObject.name == name && p.tr == target.transform);
 
     public static int GrayHearts() =>
         Object.FindObjectOfType<HeartDisplay>().GetComponentsInChildren<Image>().Count(h => h.color.Equals(Color.gray));
