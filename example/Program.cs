@@ -65,9 +65,12 @@ public static class Program
 
     static bool Run(int frames)
     {
-        for (int i = 0; i < frames; i++, frame++)
+        for (int i = 0; i < frames; i++)
+        {
+            frame++;
             if (!Engine.Frame())
                 return false;
+        }
         return true;
     }
 
