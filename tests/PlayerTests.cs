@@ -141,10 +141,12 @@ public class PlayerTests
     public void TheMainCameraLooksAheadOnThePixelGridAndTheOtherTakesItsSize()
     {
         var player = Game.Level();
-        Game.Run(40, KeyCode.D);
         var main = Camera.main;
-        Assert.True(main.transform.position.x > player.transform.position.x + 0.3f);
+        main.transform.position += new Vector3(0.03f, 0.03f, 0);
+        Game.Run(1);
         Assert.True(Game.OnPixelGrid(main.transform.position));
+        Game.Run(40, KeyCode.D);
+        Assert.True(main.transform.position.x > player.transform.position.x + 0.3f);
         main.orthographicSize = 8;
         Game.Run(1);
         Assert.Equal(8, Object.FindObjectsOfType<Camera>().Single(c => c != main).orthographicSize);
