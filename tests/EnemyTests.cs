@@ -47,8 +47,7 @@ public class EnemyTests
         var near = Game.Place<Candle>(at + new Vector2(1.5f, 2.5f));
         var far = Game.Place<Candle>(at + new Vector2(1.5f, -4.5f));
         near.followDistance = far.followDistance = near.attackRange = far.attackRange = 0;
-        for (int frame = 0; frame < 100 && dynamite != null; frame++)
-            Game.Run(1);
+        Game.RunUntilGone(dynamite, 100);
         Assert.True(dynamite == null);
         Assert.Equal(1, Game.GrayHearts());
         Assert.True(Game.Body(player).velocity.x < 0);

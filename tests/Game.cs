@@ -52,6 +52,15 @@ static class Game
 
     public static Vector2 At(Component c) => c.transform.position;
 
+    /// <summary>Runs frames until the object is gone, at most that many; where it last stood.</summary>
+    public static Vector2 RunUntilGone(Component c, int frames)
+    {
+        var last = At(c);
+        for (int frame = 0; frame < frames && c != null; frame++, Run(1))
+            last = At(c);
+        return last;
+    }
+
     public static Rigidbody2D Body(Component c) => c.GetComponent<Rigidbody2D>();
 
     public static bool Playing(string sound) =>

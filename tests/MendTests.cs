@@ -13,9 +13,7 @@ public class MendTests
         Game.Dash(KeyCode.D);
         Game.Run(10);
         Assert.False(Player.hasTorch);
-        var died = Game.At(miner);
-        for (int frame = 0; frame < 60 && miner != null; frame++, Game.Run(1))
-            died = Game.At(miner);
+        var died = Game.RunUntilGone(miner, 60);
         Assert.True(miner == null);
         Assert.Contains(Object.FindObjectsOfType<ParticleController>(), p => p.gameObject.name == "MinerDeath");
         var torch = Object.FindObjectOfType<Torch>();

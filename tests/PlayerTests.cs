@@ -57,9 +57,7 @@ public class PlayerTests
         Assert.False(Player.hasTorch);
         Assert.True(Game.Playing("Fire"));
         Assert.True(Game.Effect("CandleDeath", candle));
-        var burned = Game.At(candle);
-        for (int frame = 0; frame < 60 && candle != null; frame++, Game.Run(1))
-            burned = Game.At(candle);
+        var burned = Game.RunUntilGone(candle, 60);
         Assert.True(candle == null);
         var torch = Object.FindObjectOfType<Torch>();
         var lying = Game.At(torch);

@@ -9,13 +9,14 @@ namespace UnityEngine
     {
         /// <summary>The clip that plays when the object starts, as a state machine's default state.</summary>
         public string entry;
+        // Clips are assets: copies share them.
         Dictionary<string, (float length, (float time, string method)[] events)> clips = new();
         [NonSerialized] Dictionary<string, bool> bools = new();
         [NonSerialized] Dictionary<string, double> playingUntil = new();
 
         /// <summary>The host's side: a clip named as the trigger or bool that plays it.</summary>
         public void AddClip(string name, float length, params (float time, string method)[] events) =>
-            clips = new(clips) { [name] = (length, events) };
+            clips[name] = (length, events);
 
         public void SetTrigger(string name) => Play(name);
 

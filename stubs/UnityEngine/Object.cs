@@ -134,7 +134,7 @@ namespace UnityEngine
     public class Transform : Component
     {
         public Vector3 position;
-        public Quaternion rotation = Quaternion.Euler(0, 0, 0);
+        public Quaternion rotation;
         [NonSerialized] Transform parentTransform;
         internal readonly List<Transform> children = new();
 
