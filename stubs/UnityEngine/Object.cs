@@ -64,7 +64,7 @@ namespace UnityEngine
                         f.SetValue(to, value is Object o && map.TryGetValue(o, out var mapped) ? mapped : value);
                     }
             foreach (var part in ((GameObject)map[source]).Family())
-                part.components.ForEach(Engine.Wake);
+                part.components.ToList().ForEach(Engine.Wake);
             return (T)map[original];
         }
 
