@@ -211,7 +211,7 @@ public static class Scenes
 
     static T Child<T>(GameObject parent, string name, bool prefab = false) where T : Component, new()
     {
-        var child = prefab ? Engine.Prefab(name, parent.transform) : new GameObject(name);
+        var child = prefab ? Engine.Prefab(name) : new GameObject(name);
         child.transform.parent = parent.transform;
         return child.AddComponent<T>();
     }

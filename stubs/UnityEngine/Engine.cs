@@ -23,11 +23,10 @@ namespace UnityEngine
         public static void AddScene(int buildIndex, Action build) => scenes[buildIndex] = build;
 
         /// <summary>A GameObject outside the scene: no messages, never found, only copied by Instantiate.</summary>
-        public static GameObject Prefab(string name, Transform parent = null)
+        public static GameObject Prefab(string name)
         {
             var go = new GameObject(name) { prefab = true };
             world.Remove(go);
-            go.transform.parent = parent;
             return go;
         }
 
