@@ -76,6 +76,6 @@ public class CameraController : MonoBehaviour
         Gizmos.DrawSphere(transform.position, 0.3f);
 
         Gizmos.color = Color.red;
-        Gizmos.DrawSphere(new Vector2(transform.position.x, transform.position.y) + goal, 0.3f);
+        Gizmos.DrawSphere(goal, 0.3f);
     }
 }

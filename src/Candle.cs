@@ -186,7 +186,7 @@ public class Candle : Enemy {
             timeSncRecoil = 0;
             // Direction is not normalized here, so the knockback grows with the distance to the
             // player.
-            rb.AddForce(direction *pushback/2, ForceMode2D.Impulse);
+            rb.AddForce(-direction *pushback/2, ForceMode2D.Impulse);
 
             player.RecoilDirection(direction);
         }

@@ -26,6 +26,7 @@ public class Dynamite : Enemy
 
     public float shockwaveForce=10;
     private bool recoiling;
+    private bool exploding;
 
     public ParticleSystem fuseA;
     public ParticleSystem fuseB;
@@ -56,12 +57,13 @@ public class Dynamite : Enemy
             rb.drag = 1;
         }
         timeSncRecoil += Time.deltaTime;
-        if (Vector2.Distance(player.transform.position, transform.position) < detectRange && !recoiling)
+        if (Vector2.Distance(player.transform.position, transform.position) < detectRange && !recoiling && !exploding)
         {
-            // Within blowRange it stops and sets the Explode trigger; the animation then drives
+            // Within blowRange it stops and sets the Explode trigger once; the animation then drives
             // ParticlesAnimator and BlowUpAnimator.
             if(Vector2.Distance(player.transform.position, transform.position) < blowRange)
             {
+                exploding = true;
                 SoundController.soundController.PlaySound("Fire");
                 fuseA.Play();
                 fuseB.Play();
@@ -101,7 +103,7 @@ public class Dynamite : Enemy
         {
             Enemy e = col.GetComponent<Enemy>();
 
-            if (e != null)
+            if (e != null && e != this)
             {
                 if (Vector2.Distance(e.transform.position, transform.position) < killRadiusEnemies)
                 {

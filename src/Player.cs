@@ -87,6 +87,8 @@ public class Player : MonoBehaviour
 
         animator = GetComponent<Animator>();
 
+        hp = maxHp;
+
         // Reset here since the static keeps its last value across scene loads.
         hasTorch = true;
 

@@ -4,7 +4,7 @@ using UnityEngine;
 [ExecuteAlways]
 public class SpriteLayerUpdate : MonoBehaviour
 {
-    private Vector2 lastPos;
+    private Vector2 lastPos = Vector2.positiveInfinity;
     private SpriteRenderer rend;
 
     private float offset;
@@ -15,7 +15,7 @@ public class SpriteLayerUpdate : MonoBehaviour
         // Uses the sprite's bottom edge, so sorting follows the sprite's foot, not its pivot.
         offset = rend.sprite.bounds.min.y;
     }
-    private void FixedUpdate()
+    private void Update()
     {
         if(lastPos != new Vector2(transform.position.x, transform.position.y))
         {

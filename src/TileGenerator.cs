@@ -202,7 +202,7 @@ public class TileGenerator : MonoBehaviour
     /// Each object gets up to 100 reseeded tries, keyed on Seed, placer k, object i and try j, so
     /// the same seed repeats the same layout. The coordinates start at 1 and stay below width and
     /// height, so lookups stay in the grid. A try is kept only on open floor farther than safezone
-    /// from spawn.
+    /// from spawn; an object with no such try is left out.
     /// </summary>
     void GeneratePlacers(bool[] activeTiles)
     {
@@ -229,7 +229,7 @@ public class TileGenerator : MonoBehaviour
                         }
                     }
                 }
-                placer.placements = pos;
+                placer.placements = System.Array.FindAll(pos, p => p != Vector2.zero);
                 k++;
             }
         }
@@ -262,6 +262,7 @@ public class TileGenerator : MonoBehaviour
             if (placer.obj == null)
             {
                 Debug.LogWarning("No object in : " + placer);
+                continue;
             }
             Vector2Int[] pos = placer.placements;
             for (int i = 0; i < pos.Length; i++)
@@ -475,7 +476,7 @@ public class TileGenerator : MonoBehaviour
 
         rooms = newRooms;
 
-        // Two rooms merge only when a pair of their tiles is less than 1 apart. Only the first
+        // Two rooms merge only when a pair of their tiles is at most 1 apart. Only the first
         // pair found is merged on each pass, and the loop repeats until no pair remains.
         bool doMerge = true;
         while (doMerge)
@@ -505,7 +506,7 @@ public class TileGenerator : MonoBehaviour
                             }
                         }
                     }
-                    if (distance < 1)
+                    if (distance <= 1)
                     {
                         roomsToMerge.Add(i);
                         roomsToMerge.Add(j);

@@ -55,7 +55,7 @@ public class Torch : MonoBehaviour
         else
         {
             transform.position = Vector2.Lerp(transform.position, target.position, moveSpeed);
-            transform.rotation = Quaternion.Euler(0,0,Vector2.SignedAngle(transform.position - target.position, Vector2.up));
+            transform.rotation = Quaternion.Euler(0,0,-Vector2.SignedAngle(target.position - transform.position, Vector2.up));
         }
     }
 

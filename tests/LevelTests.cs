@@ -57,6 +57,11 @@ public class LevelTests
         Assert.Equal((Vector2)gen.exitPosition, Game.At(Object.FindObjectOfType<Exit>()));
         Assert.Equal((Vector2)gen.spawnPosition, Game.At(Object.FindObjectOfType<Player>()));
 
+        int enemies = Object.FindObjectsOfType<Enemy>().Length;
+        gen.placers[0].obj = null;
+        gen.DoPlacers();
+        Assert.Equal(enemies + gen.placers.Skip(1).Sum(p => p.placements.Length), Object.FindObjectsOfType<Enemy>().Length);
+
         var tiles = gen.DoGeneration();
         Assert.Equal(tiles, gen.DoGeneration());
         gen.Seed++;
