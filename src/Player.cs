@@ -31,7 +31,7 @@ public class Player : MonoBehaviour
 
     [Space(10)]
     public int maxHp = 3;
-    int hp = 3;
+    int hp;
 
     public float damageRecoil = 10f;
     public float invincibleTime = 1f;
