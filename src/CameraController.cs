@@ -63,10 +63,9 @@ public class CameraController : MonoBehaviour
 
         goal = new Vector2(target.position.x, target.position.y) + lookAheadOffset;
 
-        Vector2 ntrg;
-        ntrg = Vector2.Lerp(transform.position, goal, damping);
+        Vector2 newPosition = Vector2.Lerp(transform.position, goal, damping);
         // Z is kept so the camera stays at its depth in front of the sprites.
-        transform.position = new Vector3(ntrg.x, ntrg.y, transform.position.z);
+        transform.position = new Vector3(newPosition.x, newPosition.y, transform.position.z);
 
         transform.position = pxCam.RoundToPixel(transform.position);
     }

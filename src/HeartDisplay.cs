@@ -31,10 +31,10 @@ public class HeartDisplay : MonoBehaviour
 
         for (int i = 0; i < hp; i++)
         {
-            GameObject gameObject = Instantiate(heartPrefab, transform);
-            gameObject.transform.position = new Vector2(transform.position.x, transform.position.y) + offset + new Vector2(heartDistance * i, 0);
-            gameObject.transform.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y, transform.position.z);
-            hearts[i] = gameObject.GetComponent<Image>();
+            GameObject heart = Instantiate(heartPrefab, transform);
+            heart.transform.position = new Vector2(transform.position.x, transform.position.y) + offset + new Vector2(heartDistance * i, 0);
+            heart.transform.position = new Vector3(heart.transform.position.x, heart.transform.position.y, transform.position.z);
+            hearts[i] = heart.GetComponent<Image>();
         }
     }
 

@@ -7,7 +7,7 @@ public class Spawn : MonoBehaviour
     /// </summary>
     private void Start()
     {
-        Vector2 exitPos = FindObjectOfType<TileGenerator>().spawnPosition;
-        transform.position = exitPos;
+        Vector2 spawnPos = FindObjectOfType<TileGenerator>().spawnPosition;
+        transform.position = spawnPos;
     }
 }

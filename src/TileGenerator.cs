@@ -658,19 +658,19 @@ public class TileGenerator : MonoBehaviour
 
         Vector3 ProjectPointLine(Vector3 point, Vector3 lineStart, Vector3 lineEnd)
         {
-            Vector3 rhs = point - lineStart;
-            Vector3 vector2 = lineEnd - lineStart;
-            float magnitude = vector2.magnitude;
-            Vector3 dir = vector2;
+            Vector3 toPoint = point - lineStart;
+            Vector3 line = lineEnd - lineStart;
+            float magnitude = line.magnitude;
+            Vector3 dir = line;
             // For a zero-length segment the direction stays zero and the projection is lineStart,
             // so this measures the distance to a point.
             if (magnitude > 1E-06f)
             {
                 dir /= magnitude;
             }
-            float num = Vector3.Dot(dir, rhs);
-            num = Mathf.Clamp(num, 0f, magnitude);
-            return lineStart + dir * num;
+            float along = Vector3.Dot(dir, toPoint);
+            along = Mathf.Clamp(along, 0f, magnitude);
+            return lineStart + dir * along;
         }
     }
 
