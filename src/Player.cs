@@ -105,7 +105,7 @@ public class Player : MonoBehaviour
 
     private void Start()
     {
-        transform.position = new Vector2(tileSetup.spawnPosition.x, tileSetup.spawnPosition.y);
+        transform.position = tileSetup.spawnPosition;
     }
 
     void Update()
@@ -181,14 +181,14 @@ public class Player : MonoBehaviour
         if (!inDash && !inRecoil && !dying)
         {
             if (Input.GetKey(upKey))
-                rb.AddForce(new Vector2(0, 1) * acceleration, ForceMode2D.Impulse);
+                rb.AddForce(Vector2.up * acceleration, ForceMode2D.Impulse);
             else if (Input.GetKey(downKey))
-                rb.AddForce(new Vector2(0, -1) * acceleration, ForceMode2D.Impulse);
+                rb.AddForce(Vector2.down * acceleration, ForceMode2D.Impulse);
 
             if (Input.GetKey(leftKey))
-                rb.AddForce(new Vector2(-1, 0) * acceleration, ForceMode2D.Impulse);
+                rb.AddForce(Vector2.left * acceleration, ForceMode2D.Impulse);
             else if (Input.GetKey(rightKey))
-                rb.AddForce(new Vector2(1, 0) * acceleration, ForceMode2D.Impulse);
+                rb.AddForce(Vector2.right * acceleration, ForceMode2D.Impulse);
         }
 
         // pressVector keeps its last value when no key is held, so recoil, dash and torch aim use
@@ -314,19 +314,19 @@ public class Player : MonoBehaviour
 
     private void EnemyContact(Collider2D collision)
     {
-        Enemy snd = collision.gameObject.GetComponent<Enemy>();
+        Enemy enemy = collision.gameObject.GetComponent<Enemy>();
         // Dashing into an enemy lights it with the torch held, or dashes it without; plain contact
         // calls OnTouch.
         if (inDash)
         {
             if (hasTorch)
-                snd.OnLit();
+                enemy.OnLit();
             else
-                snd.OnDashed();
+                enemy.OnDashed();
         }
         else
         {
-            snd.OnTouch();
+            enemy.OnTouch();
         }
     }
 
@@ -408,15 +408,15 @@ public class Player : MonoBehaviour
         Collider2D[] enemiesHit = Physics2D.OverlapCircleAll(transform.position, damagePushbackRange);
         foreach(Collider2D col in enemiesHit)
         {
-            Enemy sEnemy = col.GetComponent<Enemy>();
+            Enemy enemy = col.GetComponent<Enemy>();
 
-            if (sEnemy == null)
+            if (enemy == null)
                 continue;
 
-            Rigidbody2D enemyRb = sEnemy.GetComponent<Rigidbody2D>();
+            Rigidbody2D enemyRb = enemy.GetComponent<Rigidbody2D>();
             enemyRb.velocity = Vector2.zero;
             // Each nearby enemy is stopped and then pushed straight away from the player.
-            enemyRb.AddForce(-((Vector2)(transform.position - sEnemy.transform.position)).normalized * damagePushbackForce, ForceMode2D.Impulse);
+            enemyRb.AddForce(-((Vector2)(transform.position - enemy.transform.position)).normalized * damagePushbackForce, ForceMode2D.Impulse);
         }
     }
 
