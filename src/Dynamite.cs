@@ -132,9 +132,9 @@ public class Dynamite : Enemy
 
         // Player damage uses killRadiusPlayer, which can differ from the enemy radius; outside it
         // but inside shockwaveRadius the player is only pushed.
-        float distRanged = Vector2.Distance(player.transform.position, transform.position);
+        float playerDistance = Vector2.Distance(player.transform.position, transform.position);
 
-        if(distRanged < killRadiusPlayer)
+        if(playerDistance < killRadiusPlayer)
         {
             Vector2 direction = transform.position - player.transform.position;
 
@@ -144,7 +144,7 @@ public class Dynamite : Enemy
             player.timeSncRecoil = 0;
 
             player.DamagePlayer();
-        }else if(distRanged < shockwaveRadius)
+        }else if(playerDistance < shockwaveRadius)
         {
             Vector2 direction = transform.position - player.transform.position;
 
@@ -165,7 +165,6 @@ public class Dynamite : Enemy
         fuseB.Play();
         SoundController.soundController.PlaySound("Fire");
         animator.SetTrigger("Explode");
-        rb.velocity = Vector2.zero;
         rb.velocity = Vector2.zero;
 
         // Pushes the dynamite along the player's pressVector, the same push a dash gives.

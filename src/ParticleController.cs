@@ -86,9 +86,7 @@ public class ParticleCreator : MonoBehaviour
     private void Particle(Transform tr, GameObject pSystem)
     {
         // The system is made at the prefab position and moved to tr in the controller's Start.
-        GameObject candleDLine = Instantiate(pSystem);
-
-        candleDLine.AddComponent<ParticleController>().tr = tr;
+        Instantiate(pSystem).AddComponent<ParticleController>().tr = tr;
     }
 
     public void CandleDeath(Transform tr)
