@@ -149,4 +149,18 @@ public class PlayerTests
         Game.Run(1);
         Assert.Equal(8, Object.FindObjectsOfType<Camera>().Single(c => c != main).orthographicSize);
     }
+
+    [Fact]
+    public void AnEnemyThatComesWithinDashExtraRangeLateInADashIsHitAtTheEighthStep()
+    {
+        var player = Game.Level();
+        var breakable = Game.Place<Breakable>(Game.At(player) + new Vector2(2, 1.3f));
+        Game.Dash(KeyCode.D);
+        Game.Run(4);
+        Assert.False(Game.Playing("Fire"));
+        Game.Run(4);
+        Assert.True(Game.Playing("Fire"));
+        Game.Run(60);
+        Assert.True(breakable == null);
+    }
 }
