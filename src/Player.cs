@@ -126,8 +126,8 @@ public class Player : MonoBehaviour
 
     private void Movement()
     {
-        bool stoppingMomentsX = false;
-        bool stoppingMomentsY = false;
+        bool pressingAny = false;
+        bool pressingHorizontal = false;
 
         bool pressingVertical = false;
 
@@ -195,14 +195,14 @@ public class Player : MonoBehaviour
         // the last direction pressed.
         if (Input.GetKey(upKey))
         {
-            stoppingMomentsX = true;
+            pressingAny = true;
             pressingVertical = true;
 
             pressVector.y = 1;
         }
         else if (Input.GetKey(downKey))
         {
-            stoppingMomentsX = true;
+            pressingAny = true;
             pressingVertical = true;
 
             pressVector.y = -1;
@@ -210,15 +210,15 @@ public class Player : MonoBehaviour
 
         if (Input.GetKey(leftKey))
         {
-            stoppingMomentsX = true;
-            stoppingMomentsY = true;
+            pressingAny = true;
+            pressingHorizontal = true;
 
             pressVector.x = -1;
         }
         else if (Input.GetKey(rightKey))
         {
-            stoppingMomentsX = true;
-            stoppingMomentsY = true;
+            pressingAny = true;
+            pressingHorizontal = true;
 
             pressVector.x = 1;
         }
@@ -231,7 +231,7 @@ public class Player : MonoBehaviour
         {
             // High drag only while no direction is held stops the player quickly; zero drag while
             // moving lets acceleration reach maxSpeed.
-            if (!stoppingMomentsX && !stoppingMomentsY)
+            if (!pressingAny && !pressingHorizontal)
             {
                 rb.drag = stopDrag;
             }
@@ -244,9 +244,9 @@ public class Player : MonoBehaviour
             rb.drag = dashDrag;
 
         //further clamp
-        if (!pressingVertical && stoppingMomentsY)
+        if (!pressingVertical && pressingHorizontal)
             pressVector.y = 0;
-        if (pressingVertical && !stoppingMomentsY)
+        if (pressingVertical && !pressingHorizontal)
             pressVector.x = 0;
 
         // Used only when no horizontal direction is set; rotation then keeps the root's current y
